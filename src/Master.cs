@@ -484,8 +484,7 @@ namespace Fluid_Mac_method
                         dp[i, j] = dp[i, j] / (2.0 / (dx * dx) + 2.0 / (dy * dy)) - p[i, j];
                         error = error + dp[i, j] * dp[i, j];
                     }
-                    // Stops at j > 1, so row 1 gets dp but is never updated in this sweep.
-                    for (j = modelheight - 2; j > 1; j--)
+                    for (j = modelheight - 2; j > 0; j--)
                     {
                         p[i, j] = p[i, j] + dp[i, j];
                     }

@@ -62,6 +62,19 @@ public class MasterTests
     }
 
     [Fact]
+    public void ReverseSweepsSolveRowOne()
+    {
+        var m = NewMaster();
+        var sweeps = Task.Run(() =>
+        {
+            m.changeVinv();
+            m.changePinv();
+        });
+        Assert.True(sweeps.Wait(TimeSpan.FromSeconds(60)), "changePinv did not return");
+        Assert.NotEqual(0.0, m.p[3, 1]);
+    }
+
+    [Fact]
     public void WallPressureFollowsTheViscousTerm()
     {
         var m = NewMaster();
