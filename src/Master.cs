@@ -390,8 +390,8 @@ namespace Fluid_Mac_method
             }
         }
         /// <summary>
-        /// Solves the pressure Poisson equation. The source is divergence/dt minus squared velocity
-        /// gradients; the /dt term pulls the next step back toward zero divergence.
+        /// Solves the pressure Poisson equation. The source is divergence/dt minus a*a + 2*b*c + d*d of
+        /// the velocity gradients; the /dt term pulls the next step back toward zero divergence.
         /// </summary>
         public void changeP()
         {
@@ -420,8 +420,7 @@ namespace Fluid_Mac_method
                     b = (u[i, j + 1] - u[i, j - 1]) / (2.0 * dy);
                     c = (v[i + 1, j] - v[i - 1, j]) / (2.0 * dx);
                     d = (v[i, j + 1] - v[i, j - 1]) / (2.0 * dy);
-                    // b and c are computed but not used in this expression.
-                    prhs[i, j] = (a + d) / dt - (a * a + 2.0 * a * d + d * d);
+                    prhs[i, j] = (a + d) / dt - (a * a + 2.0 * b * c + d * d);
                 }
             }
             double error = 0.0;
@@ -469,7 +468,7 @@ namespace Fluid_Mac_method
                     b = (u[i, j + 1] - u[i, j - 1]) / (2.0 * dy);
                     c = (v[i + 1, j] - v[i - 1, j]) / (2.0 * dx);
                     d = (v[i, j + 1] - v[i, j - 1]) / (2.0 * dy);
-                    prhs[i, j] = (a + d) / dt - (a * a + 2.0 * a * d + d * d);
+                    prhs[i, j] = (a + d) / dt - (a * a + 2.0 * b * c + d * d);
                 }
             }
             double error = 0.0;
