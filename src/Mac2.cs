@@ -35,10 +35,10 @@ namespace Fluid_Mac_method
         public double[,] G;
         public double[,] S;
 
-        public Mac2()
+        public Mac2(int height, int width)
         {
-            // height and width still hold their default of zero here, so all nine arrays are
-            // created with zero length; indexing them throws until new arrays are assigned.
+            this.height = height;
+            this.width = width;
             u = new double[height, width];
             v = new double[height, width];
             p = new double[height, width];
