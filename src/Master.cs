@@ -445,7 +445,7 @@ namespace Fluid_Mac_method
                 // RMS correction. It divides by (width-2)*(height-1), although the loop covers
                 // (width-2)*(height-2) cells. The loop repeats until the correction is below
                 // 0.001, with no iteration cap.
-                error = Math.Sqrt(error / ((double)(modelwidth - 2) * (double)(modelheight - 1)));
+                error = Math.Sqrt(error / ((double)(modelwidth - 2) * (modelheight - 1)));
             } while (!(error < 0.001)) ;
         }
 
@@ -488,7 +488,7 @@ namespace Fluid_Mac_method
                         p[i, j] = p[i, j] + dp[i, j];
                     }
                 }
-                error = Math.Sqrt(error / ((double)(modelwidth - 2) * (double)(modelheight - 1)));
+                error = Math.Sqrt(error / ((double)(modelwidth - 2) * (modelheight - 1)));
             } while (!(error < 0.001));
         }
     }
