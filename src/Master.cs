@@ -38,13 +38,13 @@ namespace Fluid_Mac_method
             // Only slot 0 is filled; every loop over Kakutyu skips null entries, so the other nine
             // slots stay unused.
             Kakutyu[0] = new kakutyu(30, 30, 50, 50);
-            foreach (kakutyu Te in Kakutyu)
+            foreach (kakutyu obstacle in Kakutyu)
             {
-                if (Te != null)
+                if (obstacle != null)
                 {
                     // Each obstacle needs this back reference before vboundary or pboundary is
                     // called, or M is null.
-                    Te.M = this;
+                    obstacle.M = this;
                 }
             }
             // Order matters: velocity and pressure are filled first, then edge values are set from
@@ -111,9 +111,9 @@ namespace Fluid_Mac_method
                 u[i, modelheight - 1] = -u[i, modelheight - 3];
                 v[i, modelheight - 1] = -v[i, modelheight - 3];
             }
-            foreach (kakutyu Te in Kakutyu)
+            foreach (kakutyu obstacle in Kakutyu)
             {
-                if (Te != null) { Te.vboundary(); }
+                if (obstacle != null) { obstacle.vboundary(); }
             }
         }
         /// <summary>
@@ -133,9 +133,9 @@ namespace Fluid_Mac_method
                 p[i, 1] = p[i, 2] - (v[i, 2]) / (Re * dy);
                 p[i, modelheight - 2] = p[i, modelheight - 3] + (v[i, modelheight - 3]) / (Re * dy);
             }
-            foreach (kakutyu Temp in Kakutyu)
+            foreach (kakutyu obstacle in Kakutyu)
             {
-                if(Temp != null) { Temp.pboundary(); }
+                if(obstacle != null) { obstacle.pboundary(); }
             }
         }
 
@@ -303,11 +303,11 @@ namespace Fluid_Mac_method
                     // Obstacle cells are skipped, so their right-hand side keeps its old value
                     // (zero after construction) and their velocity is not advanced.
                     bool inside = false;
-                    foreach(kakutyu Temp in Kakutyu)
+                    foreach(kakutyu obstacle in Kakutyu)
                     {
-                        if(Temp != null)
+                        if(obstacle != null)
                         {
-                            if(i <= Temp.x2 && i >= Temp.x1 && j <= Temp.y2 && j >= Temp.y1)
+                            if(i <= obstacle.x2 && i >= obstacle.x1 && j <= obstacle.y2 && j >= obstacle.y1)
                             {
                                 inside = true;
                                 break;
@@ -335,11 +335,11 @@ namespace Fluid_Mac_method
                 for (int j = 2; j < modelheight - 2; j++)
                 {
                     bool inside = false;
-                    foreach(kakutyu Temp in Kakutyu)
+                    foreach(kakutyu obstacle in Kakutyu)
                     {
-                        if (Temp != null)
+                        if (obstacle != null)
                         {
-                            if (i <= Temp.x2 && i >= Temp.x1 && j <= Temp.y2 && j >= Temp.y1)
+                            if (i <= obstacle.x2 && i >= obstacle.x1 && j <= obstacle.y2 && j >= obstacle.y1)
                             {
                                 inside = true;
                                 break;
@@ -400,11 +400,11 @@ namespace Fluid_Mac_method
                 for (int j = 1; j < modelheight - 1; j++)
                 {
                     bool inside = false;
-                    foreach (kakutyu Temp in Kakutyu)
+                    foreach (kakutyu obstacle in Kakutyu)
                     {
-                        if (Temp != null)
+                        if (obstacle != null)
                         {
-                            if (i <= Temp.x2 && i >= Temp.x1 && j <= Temp.y2 && j >= Temp.y1)
+                            if (i <= obstacle.x2 && i >= obstacle.x1 && j <= obstacle.y2 && j >= obstacle.y1)
                             {
                                 inside = true;
                                 break;
