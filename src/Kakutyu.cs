@@ -12,12 +12,12 @@ namespace Fluid_Mac_method
         public int x2;
         public int y2;
         
-        public kakutyu(int a,int b,int c,int d)
+        public kakutyu(int x1,int y1,int x2,int y2)
         {
-            x1 = a;
-            y1 = b;
-            x2 = c;
-            y2 = d;
+            this.x1 = x1;
+            this.y1 = y1;
+            this.x2 = x2;
+            this.y2 = y2;
         }
 
         /// <summary>
