@@ -7,6 +7,17 @@ public class MasterTests
 {
     static Master NewMaster() => new Master(60, 60, 0.1, 0.1, 0.01, 100);
 
+    // A rigid rotation from zero pressure: the cross gradients make the centre lowest.
+    static void RotationPressureIsLowestAtTheCentre(Action<Master> solve)
+    {
+        var r = NewMaster();
+        r.Initializevortex();
+        Array.Clear(r.p);
+        solve(r);
+        Assert.True(r.p[25, 25] < r.p[10, 25]);
+        Assert.True(r.p[10, 25] < 0);
+    }
+
     [Fact]
     public void FlowPastTheObstacle()
     {
@@ -48,13 +59,7 @@ public class MasterTests
         Assert.True(m.v[40, 20] < 0);
         Assert.True(m.v[20, 20] > 0);
 
-        // A rigid rotation from zero pressure: the cross gradients make the centre lowest.
-        var r = NewMaster();
-        r.Initializevortex();
-        Array.Clear(r.p);
-        r.changeP();
-        Assert.True(r.p[25, 25] < r.p[10, 25]);
-        Assert.True(r.p[10, 25] < 0);
+        RotationPressureIsLowestAtTheCentre(r => r.changeP());
     }
 
     [Fact]
@@ -81,12 +86,7 @@ public class MasterTests
         Assert.True(sweeps.Wait(TimeSpan.FromSeconds(60)), "changePinv did not return");
         Assert.NotEqual(0.0, m.p[3, 1]);
 
-        var r = NewMaster();
-        r.Initializevortex();
-        Array.Clear(r.p);
-        r.changePinv();
-        Assert.True(r.p[25, 25] < r.p[10, 25]);
-        Assert.True(r.p[10, 25] < 0);
+        RotationPressureIsLowestAtTheCentre(r => r.changePinv());
     }
 
     [Fact]
